@@ -1,0 +1,89 @@
+using UnityEngine;
+using DG.Tweening;
+using UnityEngine.UI;
+
+/// <summary>
+/// UI effect that pulses the scale and wobbles the rotation, both looping without end until Kill is
+/// called.
+/// </summary>
+public class ScaleRotateEffect : MonoBehaviour{
+
+    [Header("Scaling")]
+    public float _scalePct = 0.1f;
+    public float _scaleDuration = 0.5f;
+    public float _scaleInterval = 1f;
+
+    [Header("Rotating")]
+    public float _maxRotation = 5f;
+    public float _rotationDuration = 0.2f;
+
+    [SerializeField]
+    private RotationAxis _rotationAxis;
+
+    [Space(20)]
+    [SerializeField]
+    private bool _autoStart = true;
+
+
+
+    private Sequence sequence;
+    private Sequence sequence2;
+    private enum RotationAxis
+    {
+        X, Y, Z
+    }
+
+    private Vector3 _rotationVector;
+
+    private void Awake()
+    {
+        if (_rotationAxis == RotationAxis.X)
+            _rotationVector = new Vector3(1f, 0f, 0f);
+        else if(_rotationAxis == RotationAxis.Y)
+            _rotationVector = new Vector3(0f, 1f, 0f);
+        else
+            _rotationVector = new Vector3(0f, 0f, 1f);
+
+        // With auto start on, the effect runs as soon as the component wakes up, including when it
+        // is added at runtime.
+        if (_autoStart)
+            Animate();
+    }
+
+    public void Animate()
+    {
+
+        var tran = GetComponent<RectTransform>();
+
+        sequence = DOTween.Sequence();
+        sequence.Append(tran.DOPunchScale(Vector3.one * _scalePct, _scaleDuration, 10, 1));
+        sequence.AppendInterval(_scaleInterval);
+
+
+        sequence.SetLoops(-1);
+
+
+        sequence2 = DOTween.Sequence();
+        // The wobble goes +max, then to -max, then back to +max; the half-length outer steps keep
+        // the speed even across the swing.
+        sequence2.Append(tran.DOLocalRotate(_rotationVector * _maxRotation, _rotationDuration / 2));
+        sequence2.Append(tran.DOLocalRotate(_rotationVector * -_maxRotation, _rotationDuration));
+        sequence2.Append(tran.DOLocalRotate(_rotationVector * _maxRotation, _rotationDuration / 2));
+
+        sequence2.SetLoops(-1);
+
+
+
+
+    }
+
+
+    /// <summary>
+    /// Both tweens loop forever, so they keep running until this is called.
+    /// </summary>
+    public void Kill()
+    {
+        sequence.Kill();
+        sequence2.Kill();
+    }
+}
