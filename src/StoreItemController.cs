@@ -262,7 +262,7 @@ public class StoreItemController : MonoBehaviour
                 // Riders and items both use the same scale factor.
                 prefab.transform.localScale = prefab.transform.localScale * 36.1468f;
             }
-            else if(Item.ItemType == StoreItem.Type.Item)
+            else if(Item.ItemType == StoreItem.Type.Bike)
             {
                 prefab.transform.localScale = prefab.transform.localScale * 36.1468f;
             }

@@ -18,7 +18,7 @@ public class TitleScreenController : MenuController {
     [SerializeField] private TextMeshProUGUI _levelDescription;
     [SerializeField] private TextMeshProUGUI _levelCompleteLabel;
     [SerializeField] private Image _highscoreIcon;
-    [SerializeField] private HorizontalMovement _instructions;
+    [SerializeField] private GUIHorizontalMovement _instructions;
     [SerializeField] private GameObject _fakeSplashScreen;
     [SerializeField] private GameObject _storeNoticeDot;
     [SerializeField] private TextMeshProUGUI _scoreLabelT;

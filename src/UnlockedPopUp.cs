@@ -50,7 +50,7 @@ public class UnlockedPopUp : MenuController
         MonoSingleton<Conffetti>.Instance.spawnConffetti();
         Item = MonoSingleton<CanvasController>.Instance.Item;
 
-        if (Item.ItemType == StoreItem.Type.Skin || Item.ItemType == StoreItem.Type.Rider)
+        if (Item.ItemType == StoreItem.Type.Bike || Item.ItemType == StoreItem.Type.Rider)
         {
             currentSpawn = Item.Prefab;
             spawned = Instantiate(currentSpawn, spawnPos);
@@ -62,7 +62,7 @@ public class UnlockedPopUp : MenuController
                 child.gameObject.layer = 5;
             }
 
-            if (Item.ItemType == StoreItem.Type.Skin)
+            if (Item.ItemType == StoreItem.Type.Bike)
             {
                 // Skins and riders are placed the same way: scaled by 42 and set at (-2, 10, -100)
                 // under spawnPos.
@@ -151,7 +151,7 @@ public class UnlockedPopUp : MenuController
     {
         MonoSingleton<CanvasController>.Instance.newPrize = false;
         MonoSingleton<CanvasController>.Instance.TransitionToTitleScreen();
-        if (Item.ItemType == StoreItem.Type.Skin)
+        if (Item.ItemType == StoreItem.Type.Bike)
         {
             MonoSingleton<PersistenceEngine>.Instance.ChosenItem = Item.Name;
         }
