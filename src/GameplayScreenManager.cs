@@ -28,10 +28,10 @@ public class GameplayScreenManager : MonoBehaviour
 
 	void OnEnable()
 	{
-		// The level labels come from HighScore, so they show HighScore+1 and +2; with HighScore 4
-		// they read 5 and 6.
-		currentLevelT.text = (MonoSingleton<PersistenceEngine>.Instance.HighScore + 1) + string.Empty;
-		nextLevelT.text = (MonoSingleton<PersistenceEngine>.Instance.HighScore + 2) + string.Empty;
+		// Level is stored from zero, so the labels show Level+1 and +2; with Level 4 they read 5
+		// and 6.
+		currentLevelT.text = (MonoSingleton<PersistenceEngine>.Instance.Level + 1) + string.Empty;
+		nextLevelT.text = (MonoSingleton<PersistenceEngine>.Instance.Level + 2) + string.Empty;
 		currencyT.text = MonoSingleton<PersistenceEngine>.Instance.Currency.ToString();
 	}
 

@@ -129,6 +129,9 @@ public class RaceCrashScreenController : MenuController {
 
     public void ButtonRewardVideo()
     {
-
+        // The flag is set before the ad is requested so that OnRewardReceived can tell this
+        // request apart from others.
+        _calledForRV = true;
+        AdMander.Instance.ShowReward(gameObject.name + ",OnRewardedVideoClosed,RaceCrashScreenController");
     }
 }

@@ -94,6 +94,7 @@ public class ScoreController : MonoSingleton<ScoreController> {
 
     private void Pickup()
     {
+        AddScore();
     }
 
     private IEnumerator AnimateLabel(int from, int to, TextMeshProUGUI label, float delay = 0)
@@ -103,8 +104,7 @@ public class ScoreController : MonoSingleton<ScoreController> {
             yield return new WaitForSeconds(delay);
         }
 
-        // Same count spread as on the race-end screen, fixed at half a second; it only advances a
-        // local value and never writes to the label.
+        // Same count spread as on the race-end screen, fixed at half a second.
         float totalTime = .5f;
         int amountAdded = to - from;
         int frames = (int)(totalTime / Time.deltaTime);
@@ -122,13 +122,13 @@ public class ScoreController : MonoSingleton<ScoreController> {
         {
 
             originalAmount += amountPerFrame;
-
+            label.text = "$" + originalAmount;
 
             yield return null;
         }
 
-        
-        
+        // Ends on the exact target, since integer division per frame can fall short of it.
+        label.text = "$" + to;
     }
 
     public void AnimateLabelCount(int from, int to, TextMeshProUGUI label, float delay = 0)

@@ -65,8 +65,8 @@ public class SettingsController : MonoSingleton<SettingsController> {
 		}
 		else
 		{
-			PlayerPrefs.SetInt("Music", 1);
-			AudioListener.pause = false;
+			PlayerPrefs.SetInt("Music", 0);
+			AudioListener.pause = true;
 		}
 		PlayerPrefs.Save();
 	}

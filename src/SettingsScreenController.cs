@@ -32,6 +32,7 @@ public class SettingsScreenController : MonoBehaviour {
 
 	public void ButtonHaptic()
 	{
-
+		MonoSingleton<SettingsController>.Instance.ToggleVibration();
+		_toggleHapticButton.image.sprite = MonoSingleton<SettingsController>.Instance.Vibration ? _hapticOnSprite : _hapticOffSprite;
 	}
 }

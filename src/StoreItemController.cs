@@ -51,8 +51,7 @@ public class StoreItemController : MonoBehaviour
     [SerializeField] private AudioClip _rvWatchedClip;
 
     /// <summary>
-    /// Checked for null in UpdateVisuals, but ActionClaim uses it without a check, so a claim needs
-    /// a mesh assigned here.
+    /// The preview copy's MeshRenderer, kept by Initialize; ActionClaim animates it.
     /// </summary>
     private MeshRenderer _previewPrefabMesh;
     private SkinnedMeshRenderer _previewPrefabMesh2;
@@ -256,6 +255,7 @@ public class StoreItemController : MonoBehaviour
             // worldPositionStays is false, so the local scale and position below are measured in
             // the tile's space.
             prefab.transform.SetParent(this.transform, false);
+            _previewPrefabMesh = prefab.GetComponent<MeshRenderer>();
 
             if (Item.ItemType == StoreItem.Type.Rider)
             {

@@ -96,13 +96,13 @@ public class UnlockedPopUp : MenuController
 
         if (Item.UnlockBy == StoreItem.Unlock.Flips)
         {
-            UnlockText.text = Item.Flips + " 全局翻转 ";
+            UnlockText.text = " 一局比赛翻转次数" + Item.Flips;
             currentSpawn = Item.Prefab;
         }
 
         if (Item.UnlockBy == StoreItem.Unlock.OverallFlips)
         {
-            UnlockText.text = " 一局比赛翻转次数" + Item.OverallFlips;
+            UnlockText.text = Item.OverallFlips + " 全局翻转 ";
             currentSpawn = Item.Prefab;
         }
 
@@ -144,8 +144,8 @@ public class UnlockedPopUp : MenuController
     }
 
     /// <summary>
-    /// Clears the prize flag and equips the item by name, as a skin or a rider. It then raises
-    /// change, which throws if nothing is subscribed, and removes the preview.
+    /// Clears the prize flag and equips the item by name, as a bike or a rider. It then raises
+    /// change and removes the preview.
     /// </summary>
     public void changeToNew()
     {
@@ -159,7 +159,8 @@ public class UnlockedPopUp : MenuController
         { 
             MonoSingleton<PersistenceEngine>.Instance.ChosenRider = Item.Name;
         }
-        change();
+        if (change != null)
+            change();
         UnityEngine.Object.Destroy(spawned);
         UnlockText.text = string.Empty;
         currentSpawnIMG = null;
