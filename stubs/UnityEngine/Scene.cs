@@ -44,7 +44,7 @@ namespace UnityEngine
             else if (was && !now) Deactivate(go);
         }
 
-        static void Activate(GameObject go)
+        internal static void Activate(GameObject go)
         {
             foreach (Component c in go.components.ToArray())
             {
