@@ -56,12 +56,9 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        /// <summary>The last trigger set; there are no animation clips to play.</summary>
-        public string lastTrigger;
-
+        /// <summary>There are no animation clips here: a trigger plays nothing.</summary>
         public void SetTrigger(string name)
         {
-            lastTrigger = name;
         }
     }
 
@@ -135,7 +132,7 @@ namespace UnityEngine
             _colors[name] = value;
         }
 
-        public Color GetColor(string name)
+        private Color GetColor(string name)
         {
             Color value;
             return _colors.TryGetValue(name, out value) ? value : Color.white;
