@@ -18,7 +18,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        internal static System.Random rng = new System.Random();
+        private static readonly System.Random rng = new System.Random();
 
         /// <summary>The top value is excluded.</summary>
         public static int Range(int min, int max)

@@ -162,19 +162,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            if (!activeInHierarchy) return default(T);
-            T found = GetComponent<T>();
-            if (found != null) return found;
-            foreach (Transform child in transform)
-            {
-                found = child.gameObject.GetComponentInChildren<T>();
-                if (found != null) return found;
-            }
-            return default(T);
-        }
-
         /// <summary>On an active object Awake and OnEnable run at once; otherwise at its first activation.</summary>
         public T AddComponent<T>() where T : Component
         {
