@@ -46,14 +46,14 @@ public class RaceCrashScreenController : MenuController {
     }
 
     /// <summary>
-    /// Pays the doubled amount whenever the video closes, whether or not the reward flag was set.
+    /// Pays the doubled amount when the video closes, only if the reward flag was set.
     /// </summary>
     public void OnRewardedVideoClosed()
     {
-        ExecuteReward2(isDailyReward: true);
         if (_gotRewardFromAd)
         {
             _gotRewardFromAd = false;
+            ExecuteReward2(isDailyReward: true);
         }
     }
 
@@ -114,6 +114,11 @@ public class RaceCrashScreenController : MenuController {
         MonoSingleton<PersistenceEngine>.Instance.Currency += MonoSingleton<RotationManager>.Instance.NewCoinsTotal * 2;
 
         int NewCur = MonoSingleton<PersistenceEngine>.Instance.Currency;
+
+        if (RaceCrashScreenController.OnRaceEnd != null)
+        {
+            RaceCrashScreenController.OnRaceEnd();
+        }
 
         base.Disable(delegate
         {

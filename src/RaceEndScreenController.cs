@@ -57,10 +57,10 @@ public class RaceEndScreenController : MenuController {
 
     public void OnRewardedVideoClosed()
     {
-        ExecuteReward2();
         if (_gotRewardFromAd)
         {
             _gotRewardFromAd = false;
+            ExecuteReward2();
         }
     }
 
@@ -209,8 +209,8 @@ public class RaceEndScreenController : MenuController {
     }
 
     /// <summary>
-    /// Same as ExecuteReward with every multiplier doubled, but it does not raise OnRaceEnd or
-    /// start the currency animation.
+    /// Same as ExecuteReward with every multiplier doubled, but it does not start the currency
+    /// animation.
     /// </summary>
     public void ExecuteReward2()
     {
@@ -232,6 +232,10 @@ public class RaceEndScreenController : MenuController {
                 break;
         }
 
+        if (RaceEndScreenController.OnRaceEnd != null)
+        {
+            RaceEndScreenController.OnRaceEnd();
+        }
         Destroy(leaderboardObjects[currentPos - 1].gameObject.GetComponent<ScaleRotateEffect>());
         leaderboardObjects[currentPos - 1].gameObject.GetComponent<ScaleRotateEffect>().Kill();
 
@@ -251,7 +255,7 @@ public class RaceEndScreenController : MenuController {
         // The flag is set before the ad is requested so that OnRewardReceived can tell this
         // request apart from others.
         _calledForRV = true;
-        AdMander.Instance.ShowReward(gameObject.name + ",ExecuteReward2,RaceEndScreenController");
+        AdMander.Instance.ShowReward(gameObject.name + ",OnRewardedVideoClosed,RaceEndScreenController");
         Debug.Log("双倍广告");
     }
 

@@ -81,12 +81,17 @@ public class AdMander
         Debug.Log("AdMander: no ad at " + place);
     }
 
-    /// <summary>"objectName,method,…": sends method to the active object named objectName.</summary>
+    /// <summary>
+    /// "objectName,method,placement": the video is watched to its end at once, so the active object
+    /// named objectName gets OnRewardReceived(placement), then method as the video closes.
+    /// </summary>
     public void ShowReward(string request)
     {
         string[] parts = request.Split(',');
         Debug.Log("AdMander: rewarded video " + request);
         GameObject target = GameObject.Find(parts[0]);
-        if (target != null) target.SendMessage(parts[1]);
+        if (target == null) return;
+        target.SendMessage("OnRewardReceived", parts[2]);
+        target.SendMessage(parts[1]);
     }
 }

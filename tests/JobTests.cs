@@ -53,7 +53,7 @@ public class JobTests
             Assert.Equal("玩家", s.Label("Canvas/RaceEndScreen/Row1/Name"));
             Assert.Equal("获得 $ 50 ", s.Label("Canvas/RaceEndScreen/_rewardLabelAmount1"));
 
-            s.Do("click RaceEndScreen ButtonClaim", "frames 120");
+            s.Do("click RaceEndScreen OnRewardedVideoClosed", "click RaceEndScreen ButtonClaim", "frames 120");
             Assert.Equal(50, Session.Save.Currency);
             Assert.Equal("$50", s.Label(Title + "_currency"));
             Assert.Equal("LVL: 2", s.Label(Title + "_scoreLabelT"));
@@ -72,7 +72,7 @@ public class JobTests
             s.Flip(90);
             Assert.Equal("$5", s.Label("Canvas/RaceCrashScreen/_rewardLabel"));
 
-            s.Do("click RaceCrashScreen " + button, "frames 30");
+            s.Do("click RaceCrashScreen OnRewardedVideoClosed", "click RaceCrashScreen " + button, "frames 30");
             Assert.Equal(paid, Session.Save.Currency);
             Assert.Equal(1, Session.Save.OverallCrash);
             Assert.Equal("$" + paid, s.Label(Title + "_currency"));

@@ -193,12 +193,12 @@ namespace UnityEngine
         }
 
         /// <summary>Calls the named method, public or not, on the components of an active object.</summary>
-        public void SendMessage(string methodName)
+        public void SendMessage(string methodName, object value = null)
         {
             if (!Live) return;
             bool received = false;
             foreach (Component c in components.ToArray())
-                received |= Messages.Call(c, methodName);
+                received |= value == null ? Messages.Call(c, methodName) : Messages.Call(c, methodName, value);
             if (!received)
                 Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
         }
