@@ -107,15 +107,16 @@ public class GradientSwitcher : MonoSingleton<GradientSwitcher>
 
         _shuffledGradients = ShuffleArray(_gradients); //new random arrays
         // Shuffles again until the new first entry differs from the current one, so going back to
-        // the start is visible.
-        while(currentGradient == _shuffledGradients[0])
+        // the start is visible; with fewer than two different entries no shuffle can do that.
+        while(_gradients.Distinct().Count() > 1 && currentGradient == _shuffledGradients[0])
             _shuffledGradients = ShuffleArray(_gradients); //new random arrays if the first random one is too similiar
         
         _shuffledPillarColors = ShuffleColors(_pillarColors); //new random color array
-        while(currentPillarColor == _shuffledPillarColors[0])
+        while(_pillarColors.Distinct().Count() > 1 && currentPillarColor == _shuffledPillarColors[0])
             _shuffledPillarColors = ShuffleColors(_pillarColors); //new random color array if the first random one is too similiar
 
         StartCoroutine(SwitchPillarColors(currentPillarColor, _shuffledPillarColors[0])); //start back to first gradient
+        StartCoroutine(SwitchToColors(currentGradient.TopColor, currentGradient.MiddleColor, currentGradient.BottomColor, _shuffledGradients[0].TopColor, _shuffledGradients[0].MiddleColor, _shuffledGradients[0].BottomColor));
 
         _gradientIndex = 0; //reset gradient index
     }
@@ -143,6 +144,7 @@ public class GradientSwitcher : MonoSingleton<GradientSwitcher>
                     _gradientIndex = 0;
 
                 StartCoroutine(SwitchPillarColors(_shuffledPillarColors[temp], _shuffledPillarColors[_gradientIndex]));
+                StartCoroutine(SwitchToColors(_shuffledGradients[temp].TopColor, _shuffledGradients[temp].MiddleColor, _shuffledGradients[temp].BottomColor, _shuffledGradients[_gradientIndex].TopColor, _shuffledGradients[_gradientIndex].MiddleColor, _shuffledGradients[_gradientIndex].BottomColor));
             });
         });
     }
@@ -187,26 +189,26 @@ public class GradientSwitcher : MonoSingleton<GradientSwitcher>
 
     IEnumerator SwitchToColors(Color fromTopColor, Color fromMiddleColor, Color fromBottomColor, Color toTopColor, Color toMiddleColor, Color toBottomColor)
     {
-        _currentTime = 0;
+        float currentTime = 0;
         float normalizedTime;
 
         // Ends when time passes _switchTime without a final step at t=1, so the last colour may
         // not quite reach the target.
-        while (_currentTime <= _switchTime)
+        while (currentTime <= _switchTime)
         {
-            normalizedTime = _currentTime / _switchTime;
+            normalizedTime = currentTime / _switchTime;
 
             _skyboxGradient.SetColor("_TopColor", Color.Lerp(fromTopColor, toTopColor, _switchEasing.Evaluate(normalizedTime)));
             _skyboxGradient.SetColor("_MiddleColor", Color.Lerp(fromMiddleColor, toMiddleColor, _switchEasing.Evaluate(normalizedTime)));
             _skyboxGradient.SetColor("_BottomColor", Color.Lerp(fromBottomColor, toBottomColor, _switchEasing.Evaluate(normalizedTime)));
 
-            _currentTime += Time.deltaTime;
+            currentTime += Time.deltaTime;
             yield return null;
         }
     }
 
     /// <summary>
-    /// Shares _currentTime with SwitchToColors, so the two must not run at once.
+    /// Runs beside SwitchToColors, which keeps its own time instead of sharing _currentTime.
     /// </summary>
     IEnumerator SwitchPillarColors(Color fromColor, Color toColor)
     {

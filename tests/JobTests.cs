@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -272,12 +273,16 @@ public class JobTests
         using (Session s = new Session())
         {
             GradientSwitcher switcher = MonoSingleton<GradientSwitcher>.Instance;
-            Color first = switcher.PillarMaterial.color;
+            Color first = switcher.PillarMaterial.color, firstSky = RenderSettings.skybox.GetColor("_TopColor");
             s.Do("click GradientSwitcher Switch", "frames 60");
-            Color switched = switcher.PillarMaterial.color;
+            Color switched = switcher.PillarMaterial.color, switchedSky = RenderSettings.skybox.GetColor("_TopColor");
             Assert.NotEqual(first, switched);
+            Assert.NotEqual(firstSky, switchedSky);
             s.Do("click GradientSwitcher BackToFirst", "frames 60");
             Assert.NotEqual(switched, switcher.PillarMaterial.color);
+            Assert.NotEqual(switchedSky, RenderSettings.skybox.GetColor("_TopColor"));
+            EngineHost.Set(switcher, "_gradients", new[] { new GradientSwitcher.Gradient() });
+            Assert.True(Task.Run(() => s.Do("click GradientSwitcher BackToFirst", "click GradientSwitcher BackToFirst")).Wait(5000));
 
             s.Do("click GradientSwitcher PullCamera", "frames 10");
             Assert.True(Camera.main.fieldOfView > 60f);

@@ -132,7 +132,7 @@ namespace UnityEngine
             _colors[name] = value;
         }
 
-        private Color GetColor(string name)
+        public Color GetColor(string name)
         {
             Color value;
             return _colors.TryGetValue(name, out value) ? value : Color.white;
