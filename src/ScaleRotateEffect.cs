@@ -52,6 +52,9 @@ public class ScaleRotateEffect : MonoBehaviour{
 
     public void Animate()
     {
+        // Stops the loops of an earlier call, so they do not stack on the same transform.
+        if (sequence != null)
+            Kill();
 
         var tran = GetComponent<RectTransform>();
 

@@ -50,11 +50,11 @@ public class ScrollSnapZoom : MonoBehaviour {
 
         // On a tie in distance the lower index wins, because only a strictly closer item replaces
         // the current one.
-        float nearestPos = Mathf.Abs(_center.anchoredPosition.x - _items[0].transform.position.x);
+        float nearestPos = Mathf.Abs(_center.position.x - _items[0].transform.position.x);
         int centerIndex = 0;
         for(int i = 1; i < _items.Length; i++)
         {
-            float distance = Mathf.Abs(_center.anchoredPosition.x - _items[i].transform.position.x);
+            float distance = Mathf.Abs(_center.position.x - _items[i].transform.position.x);
             if(nearestPos > distance)
             {
                 nearestPos = distance;

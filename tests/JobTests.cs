@@ -292,6 +292,7 @@ public class JobTests
             Assert.Equal(1f, Time.timeScale);
             Assert.Equal(0.02f, Time.fixedDeltaTime, 5);
 
+            s.Find("Canvas").transform.position = new Vector3(540f, 960f, 0f);
             RectTransform content = s.Find("Canvas/Carousel/Content").GetComponent<RectTransform>();
             content.anchoredPosition = new Vector2(-280f, 0f);
             s.Do("frames 120");
@@ -317,6 +318,7 @@ public class JobTests
             ScaleRotateEffect effect = pulse.AddComponent<ScaleRotateEffect>();
             s.Do("frames 5");
             Assert.NotEqual(Quaternion.identity.w, pulse.transform.localRotation.w);
+            effect.Animate();
             effect.Kill();
             Quaternion still = pulse.transform.localRotation;
             s.Do("frames 5");
