@@ -104,8 +104,8 @@ public class GameOverScreenController : MenuController
         _currentTimer -= Time.deltaTime;
 
         // Shown as the truncated time plus one, so 2.3 s reads "3" and the last second reads "1";
-        // below -1 s the button is hidden.
-        if (_currentTimer + 1 > 0f)
+        // at 0 s the button is hidden.
+        if (_currentTimer > 0f)
             _reviveCounterLabel.text = ((int)_currentTimer + 1).ToString();
         else
         {
@@ -162,8 +162,9 @@ public class GameOverScreenController : MenuController
 
     public void ButtonRestart()
     {
-        // Guards against repeated presses during the closing animation; reset in OnEnable.
-        if (!_restarting)
+        // Guards against repeated presses during the closing animation, reset in OnEnable, and
+        // against presses before the heartbeat allows a restart again after a revive.
+        if (!_restarting && _allowRestart)
         {
             _restarting = true;
             CancelInvoke();

@@ -97,7 +97,7 @@ public class JobTests
             Assert.NotNull(s.Label(Hud + "currentPosT"));
 
             s.Flip(20);
-            s.Do("frames 40");
+            s.Do("click GameOverScreen ButtonRestart", "frames 40");
             Assert.Null(s.Label(Counter));
 
             s.Do("click GameOverScreen ButtonRestart", "frames 20");
