@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using UnityEngine.Serialization;
@@ -478,7 +479,9 @@ public class PersistenceEngine : MonoSingleton<PersistenceEngine>
             OfflineEarningsLocalNotificationID = _offlineEarningsLocalNotificationID,
             DailyRewardLocalNotificationID = _dailyRewardLocalNotificationID,
             OfflineEarningsNotificationOpenCount = _offlineEarningsNotificationOpenCount,
-            DailyRewardNotificationOpenCount = _dailyRewardNotificationOpenCount
+            DailyRewardNotificationOpenCount = _dailyRewardNotificationOpenCount,
+            RewardedVideosCompleted = _rewardedVideosCompleted,
+            InterstitialsViews = _interstitialViews
         };
 
         bf.Serialize (file, data);
@@ -491,8 +494,21 @@ public class PersistenceEngine : MonoSingleton<PersistenceEngine>
         {
             BinaryFormatter bf = new BinaryFormatter();
             FileStream file = File.Open (Application.persistentDataPath + "/playerInfo.dat", FileMode.Open);
-            PlayerData data = (PlayerData)bf.Deserialize (file);
-            file.Close ();
+            PlayerData data;
+            // A corrupt or truncated save is closed and left out, so the game starts from the
+            // defaults and the next Save writes over it.
+            try
+            {
+                data = (PlayerData)bf.Deserialize (file);
+            }
+            catch (SerializationException)
+            {
+                return;
+            }
+            finally
+            {
+                file.Close ();
+            }
 
             _highScore = data.HighScore;
             _currency = data.Currency;
@@ -528,6 +544,8 @@ public class PersistenceEngine : MonoSingleton<PersistenceEngine>
             _dailyRewardLocalNotificationID = data.DailyRewardLocalNotificationID;
             _dailyRewardNotificationOpenCount = data.DailyRewardNotificationOpenCount;
             _offlineEarningsNotificationOpenCount = data.OfflineEarningsNotificationOpenCount;
+            _rewardedVideosCompleted = data.RewardedVideosCompleted;
+            _interstitialViews = data.InterstitialsViews;
             
             Resources.UnloadUnusedAssets();
         }

@@ -39,4 +39,6 @@ public class PlayerData
     public string DailyRewardLocalNotificationID;
     public int OfflineEarningsNotificationOpenCount;
     public int DailyRewardNotificationOpenCount;
+    public int RewardedVideosCompleted;
+    public int InterstitialsViews;
 }

@@ -189,6 +189,16 @@ public class JobTests
                 Assert.False(MonoSingleton<SettingsController>.Instance.Music);
                 Assert.True(AudioListener.pause);
             }
+
+            string save = Path.Combine(dir, "playerInfo.dat");
+            File.WriteAllBytes(save, File.ReadAllBytes(save).Take(100).ToArray());
+            using (Session s = new Session(dir))
+            {
+                Assert.Equal("$0", s.Label(Title + "_currency"));
+                s.Do("click TitleScreen ButtonPlus100RV");
+            }
+            using (Session s = new Session(dir))
+                Assert.Equal("$100", s.Label(Title + "_currency"));
         }
         finally
         {
