@@ -117,6 +117,13 @@ public class TitleScreenController : MenuController {
     }
 
     /// <summary>
+    /// RemoteSettings.Updated is static and subscribed once in Start, so it is removed here.
+    /// </summary>
+    private void OnDestroy() {
+        RemoteSettings.Updated -= HandleRemoteSettingsUpdate;
+    }
+
+    /// <summary>
     /// Re-applies the mode once remote values arrive. While the splash is still showing,
     /// StartWithLevelsMode picks the first mode; after that, the mode already in GameController is
     /// kept.

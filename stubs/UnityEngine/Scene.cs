@@ -78,7 +78,11 @@ namespace UnityEngine
         {
             Objects.Remove(go);
             go.destroyed = true;
-            foreach (Component c in go.components) c.destroyed = true;
+            foreach (Component c in go.components.ToArray())
+            {
+                if (c.awake) Messages.Call(c, "OnDestroy");
+                c.destroyed = true;
+            }
             foreach (Transform child in go.transform.children) MarkDestroyed(child.gameObject);
         }
 
