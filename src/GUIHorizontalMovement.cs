@@ -81,10 +81,10 @@ public class GUIHorizontalMovement : MonoBehaviour
     float CalculateDestinationX()
     {
         // _maxX is the far end and _minX the start, so a left start with distance 50 from x=0
-        // moves between 0 and -50.
+        // moves between 0 and -50; moving in the starting direction heads for the far end.
         var x = _maxX;
 
-        if (_movingLeft)
+        if (_movingLeft != (_startingDirection == Direction.Left))
             x = _minX;
 
         return x;

@@ -74,7 +74,7 @@ public class GameplayScreenManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Every branch uses the same "名" suffix; any number at or below 0 is shown as first place.
+    /// Every branch uses the same "第…名" form; any number at or below 0 is shown as first place.
     /// </summary>
     public static string AddOrdinal(int num)
     {
@@ -85,19 +85,19 @@ public class GameplayScreenManager : MonoBehaviour
             case 11:
             case 12:
             case 13:
-                return num + "名";
+                return "第" + num + "名";
         }
 
         switch (num % 10)
         {
             case 1:
-                return num + "名";
+                return "第" + num + "名";
             case 2:
-                return num + "名";
+                return "第" + num + "名";
             case 3:
-                return num + "名";
+                return "第" + num + "名";
             default:
-                return num + "名";
+                return "第" + num + "名";
         }
     }
 

@@ -162,8 +162,8 @@ public class StoreItemController : MonoBehaviour
 
     private void ActionInstagram()
     {
-        // The handler is added again on each tap; OnDisable removes only one copy, so repeated
-        // taps can leave more than one handler attached.
+        // Removed before it is added, so repeated taps leave one handler for OnDisable to remove.
+        SocialAccountsController.OnAccountVisited -= AccountVisited;
         SocialAccountsController.OnAccountVisited += AccountVisited;
         MonoSingleton<SocialAccountsController>.Instance.OpenInstagram(String.Empty);
     }

@@ -83,9 +83,9 @@ public class StoreScreenController : MenuController
 	private void UpdateDiamondCounter(int x)
     {
 		int currency;
-	    // The label begins with "$", so this parse fails and currency is 0; any positive balance
-	    // therefore takes the animated branch.
-	    int.TryParse(_currencyLabel.text, out currency);
+	    // The label begins with "$", which is left out of the parse, so a lower balance is set
+	    // directly and only a higher one is animated.
+	    int.TryParse(_currencyLabel.text.TrimStart('$'), out currency);
 
 		if (x > currency)
 		{

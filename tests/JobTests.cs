@@ -45,7 +45,7 @@ public class JobTests
             s.Do("touch Ground", "frames 1");
             Assert.Null(s.Label(Hud + "Tricks"));
             Assert.Equal("$5", s.Label(Hud + "rotationCoins"));
-            Assert.Equal("3名", s.Label(Hud + "currentPosT"));
+            Assert.Equal("第3名", s.Label(Hud + "currentPosT"));
             Assert.Equal("1", s.Label(Hud + "currentLevelT"));
             Assert.Equal("2", s.Label(Hud + "nextLevelT"));
 
@@ -362,9 +362,9 @@ public class JobTests
         Assert.Equal(new[] { 0.1f, 0.2f, 0.3f, 0.9f }, new[] { turned.x, turned.y, turned.z, turned.w });
 
         Assert.Equal("第1名", GameplayScreenManager.AddOrdinal(0));
-        Assert.Equal("12名", GameplayScreenManager.AddOrdinal(12));
-        Assert.Equal("2名", GameplayScreenManager.AddOrdinal(2));
-        Assert.Equal("7名", GameplayScreenManager.AddOrdinal(7));
+        Assert.Equal("第12名", GameplayScreenManager.AddOrdinal(12));
+        Assert.Equal("第2名", GameplayScreenManager.AddOrdinal(2));
+        Assert.Equal("第7名", GameplayScreenManager.AddOrdinal(7));
     }
 
     static StoreItem Item(string id, StoreItem.Unlock unlockBy, int currency = 0, int wins = 0)
