@@ -1,6 +1,6 @@
 using System.IO;
 using System.Linq;
-using System.Threading.Tasks;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -292,7 +292,9 @@ public class JobTests
             Assert.NotEqual(switched, switcher.PillarMaterial.color);
             Assert.NotEqual(switchedSky, RenderSettings.skybox.GetColor("_TopColor"));
             EngineHost.Set(switcher, "_gradients", new[] { new GradientSwitcher.Gradient() });
-            Assert.True(Task.Run(() => s.Do("click GradientSwitcher BackToFirst", "click GradientSwitcher BackToFirst")).Wait(5000));
+            Thread back = new Thread(() => s.Do("click GradientSwitcher BackToFirst", "click GradientSwitcher BackToFirst")) { IsBackground = true };
+            back.Start();
+            Assert.True(back.Join(5000));
 
             s.Do("click GradientSwitcher PullCamera", "frames 10");
             Assert.True(Camera.main.fieldOfView > 60f);
