@@ -80,10 +80,8 @@ public class RaceCrashScreenController : MenuController {
         MonoSingleton<Challenges>.Instance.addScore();
         MonoSingleton<Challenges>.Instance.unlockedPrizesCheck();
 
-        int Currency = MonoSingleton<PersistenceEngine>.Instance.Currency;
         // Adds the race coins once, e.g. 40 trick coins raise a balance of 100 to 140.
         MonoSingleton<PersistenceEngine>.Instance.Currency += MonoSingleton<RotationManager>.Instance.NewCoinsTotal;
-        int NewCur = MonoSingleton<PersistenceEngine>.Instance.Currency;
 
         if (RaceCrashScreenController.OnRaceEnd != null)
         {
@@ -106,14 +104,8 @@ public class RaceCrashScreenController : MenuController {
         MonoSingleton<Challenges>.Instance.unlockedPrizesCheck();
 
 
-        int Currency = MonoSingleton<PersistenceEngine>.Instance.Currency;
-
-        int amountToAdd = amountOfHours * MonoSingleton<PersistenceEngine>.Instance.Offline;
-
         // Doubled payout: 40 trick coins add 80.
         MonoSingleton<PersistenceEngine>.Instance.Currency += MonoSingleton<RotationManager>.Instance.NewCoinsTotal * 2;
-
-        int NewCur = MonoSingleton<PersistenceEngine>.Instance.Currency;
 
         if (RaceCrashScreenController.OnRaceEnd != null)
         {

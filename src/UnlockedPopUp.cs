@@ -79,7 +79,6 @@ public class UnlockedPopUp : MenuController
             Rotator r = spawned.AddComponent<Rotator>();
             r.SelectedAxis = Rotator.Axis.y;
             r.Rotate = true;
-            int s = spawnPos.transform.childCount;
         }
         else 
         {
