@@ -26,8 +26,8 @@ public class ScaleRotateEffect : MonoBehaviour{
 
 
 
-    private Sequence sequence;
-    private Sequence sequence2;
+    private Sequence scaleSequence;
+    private Sequence rotationSequence;
     private enum RotationAxis
     {
         X, Y, Z
@@ -53,27 +53,27 @@ public class ScaleRotateEffect : MonoBehaviour{
     public void Animate()
     {
         // Stops the loops of an earlier call, so they do not stack on the same transform.
-        if (sequence != null)
+        if (scaleSequence != null)
             Kill();
 
         var tran = GetComponent<RectTransform>();
 
-        sequence = DOTween.Sequence();
-        sequence.Append(tran.DOPunchScale(Vector3.one * _scalePct, _scaleDuration, 10, 1));
-        sequence.AppendInterval(_scaleInterval);
+        scaleSequence = DOTween.Sequence();
+        scaleSequence.Append(tran.DOPunchScale(Vector3.one * _scalePct, _scaleDuration, 10, 1));
+        scaleSequence.AppendInterval(_scaleInterval);
 
 
-        sequence.SetLoops(-1);
+        scaleSequence.SetLoops(-1);
 
 
-        sequence2 = DOTween.Sequence();
+        rotationSequence = DOTween.Sequence();
         // The wobble goes +max, then to -max, then back to +max; the half-length outer steps keep
         // the speed even across the swing.
-        sequence2.Append(tran.DOLocalRotate(_rotationVector * _maxRotation, _rotationDuration / 2));
-        sequence2.Append(tran.DOLocalRotate(_rotationVector * -_maxRotation, _rotationDuration));
-        sequence2.Append(tran.DOLocalRotate(_rotationVector * _maxRotation, _rotationDuration / 2));
+        rotationSequence.Append(tran.DOLocalRotate(_rotationVector * _maxRotation, _rotationDuration / 2));
+        rotationSequence.Append(tran.DOLocalRotate(_rotationVector * -_maxRotation, _rotationDuration));
+        rotationSequence.Append(tran.DOLocalRotate(_rotationVector * _maxRotation, _rotationDuration / 2));
 
-        sequence2.SetLoops(-1);
+        rotationSequence.SetLoops(-1);
 
 
 
@@ -86,7 +86,7 @@ public class ScaleRotateEffect : MonoBehaviour{
     /// </summary>
     public void Kill()
     {
-        sequence.Kill();
-        sequence2.Kill();
+        scaleSequence.Kill();
+        rotationSequence.Kill();
     }
 }

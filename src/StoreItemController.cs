@@ -54,7 +54,7 @@ public class StoreItemController : MonoBehaviour
     /// The preview copy's MeshRenderer, kept by Initialize; ActionClaim animates it.
     /// </summary>
     private MeshRenderer _previewPrefabMesh;
-    private SkinnedMeshRenderer _previewPrefabMesh2;
+    private SkinnedMeshRenderer _previewPrefabSkinnedMesh;
 
     private bool _calledForRV;
     private bool _gotRewardFromAd;
