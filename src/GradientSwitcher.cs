@@ -129,22 +129,22 @@ public class GradientSwitcher : MonoSingleton<GradientSwitcher>
         _switching = true;
 
         //flash + pillar color switch
-        Color aux = _flasher.color;
-        aux.a = 1f;
-        _flasher.DOColor(aux, 0.1f).OnComplete(() =>
+        Color flashColor = _flasher.color;
+        flashColor.a = 1f;
+        _flasher.DOColor(flashColor, 0.1f).OnComplete(() =>
         {
-            aux.a = 0f;
-            _flasher.DOColor(aux, 0.15f).OnComplete(() =>
+            flashColor.a = 0f;
+            _flasher.DOColor(flashColor, 0.15f).OnComplete(() =>
             {
                 //Switch gradient
-                int temp = _gradientIndex;
+                int previousIndex = _gradientIndex;
                 // Wraps around, so the gradients repeat in their shuffled order.
                 _gradientIndex++;
                 if (_gradientIndex >= _shuffledGradients.Length)
                     _gradientIndex = 0;
 
-                StartCoroutine(SwitchPillarColors(_shuffledPillarColors[temp], _shuffledPillarColors[_gradientIndex]));
-                StartCoroutine(SwitchToColors(_shuffledGradients[temp].TopColor, _shuffledGradients[temp].MiddleColor, _shuffledGradients[temp].BottomColor, _shuffledGradients[_gradientIndex].TopColor, _shuffledGradients[_gradientIndex].MiddleColor, _shuffledGradients[_gradientIndex].BottomColor));
+                StartCoroutine(SwitchPillarColors(_shuffledPillarColors[previousIndex], _shuffledPillarColors[_gradientIndex]));
+                StartCoroutine(SwitchToColors(_shuffledGradients[previousIndex].TopColor, _shuffledGradients[previousIndex].MiddleColor, _shuffledGradients[previousIndex].BottomColor, _shuffledGradients[_gradientIndex].TopColor, _shuffledGradients[_gradientIndex].MiddleColor, _shuffledGradients[_gradientIndex].BottomColor));
             });
         });
     }

@@ -81,13 +81,13 @@ public class RaceEndScreenController : MenuController {
         for (int i = 0; i < leaderboardObjects.Length; i++)
         {
             // Rival names are drawn with repetition allowed, so two rows can show the same name.
-            int num = UnityEngine.Random.Range(0, playerNames.Length);
-            leaderboardObjects[i].GetComponent<LeaderboardPosInfo>().name.text = playerNames[num];
+            int nameIndex = UnityEngine.Random.Range(0, playerNames.Length);
+            leaderboardObjects[i].GetComponent<LeaderboardPosInfo>().name.text = playerNames[nameIndex];
 
             // Integer Range excludes the top value, so rival scores are 15 to 29 times CurrTricks.
-            int num2 = UnityEngine.Random.Range(15, 30);
+            int scoreFactor = UnityEngine.Random.Range(15, 30);
 
-            leaderboardObjects[i].GetComponent<LeaderboardPosInfo>().score.text = "$" + (num2 * MonoSingleton<UpgradeManager>.Instance.CurrTricks).ToString();
+            leaderboardObjects[i].GetComponent<LeaderboardPosInfo>().score.text = "$" + (scoreFactor * MonoSingleton<UpgradeManager>.Instance.CurrTricks).ToString();
         }
 
         // The player's row overwrites the random entry written in the loop, and it pulses through

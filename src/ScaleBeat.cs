@@ -21,9 +21,9 @@ public class ScaleBeat : MonoBehaviour {
         sequence.AppendInterval(_interval);
 
         // Loop count covers about 5 seconds: with the defaults, 5 / 1.5 = 3, plus 1 makes 4 loops.
-        var fitness = (int)(5 / (_interval+_duration)) +1;
+        var loops = (int)(5 / (_interval+_duration)) +1;
 
-        sequence.SetLoops(fitness);
+        sequence.SetLoops(loops);
 
     }
 }

@@ -28,36 +28,36 @@ public class SocialAccountsController : MonoSingleton<SocialAccountsController> 
 
         string mobileURLScheme = string.Empty;
         string httpURL = string.Empty;
-        string aux = string.Empty;
+        string user = string.Empty;
 
         _appVisiting = app;
 
         switch (app) {
             case SocialAccount.Facebook:
                 // An empty userID falls back to the configured account name.
-                aux = userID != string.Empty ? userID : _facebookPageName;
+                user = userID != string.Empty ? userID : _facebookPageName;
                 // The app link always uses the configured page ID; userID only changes the web
                 // address.
                 mobileURLScheme = "fb://profile/" + _facebookPageID;
-                httpURL = "https://www.facebook.com/" + aux;
+                httpURL = "https://www.facebook.com/" + user;
                 break;
 
             case SocialAccount.Twitter:
-                aux = userID != string.Empty ? userID : _twitterUser;
-                mobileURLScheme = "twitter://user?screen_name=" + aux;
-                httpURL = "https://www.twitter.com/" + aux;
+                user = userID != string.Empty ? userID : _twitterUser;
+                mobileURLScheme = "twitter://user?screen_name=" + user;
+                httpURL = "https://www.twitter.com/" + user;
                 break;
 
             case SocialAccount.Instagram:
-                aux = userID != string.Empty ? userID : _instagramUser;
-                mobileURLScheme = "instagram://user?username=" + aux;
-                httpURL = "https://www.instagram.com/" + aux;
+                user = userID != string.Empty ? userID : _instagramUser;
+                mobileURLScheme = "instagram://user?username=" + user;
+                httpURL = "https://www.instagram.com/" + user;
                 break;
 
             case SocialAccount.Snapchat:
-                aux = userID != string.Empty ? userID : _snapchatUser;
-                mobileURLScheme = "snapchat://add/" + aux;
-                httpURL = "http://snapchat.com/add/" + aux;
+                user = userID != string.Empty ? userID : _snapchatUser;
+                mobileURLScheme = "snapchat://add/" + user;
+                httpURL = "http://snapchat.com/add/" + user;
                 break;
 
             default:

@@ -30,27 +30,27 @@ public class StoreItem : ScriptableObject, IComparable {
     /// equal items need not keep their Inspector order.
     /// </summary>
     public int CompareTo(object obj) {
-        var data = (StoreItem)obj;
-        if (UnlockBy == Unlock.Wins && data.UnlockBy == Unlock.Wins)
+        var other = (StoreItem)obj;
+        if (UnlockBy == Unlock.Wins && other.UnlockBy == Unlock.Wins)
         {
-            if (Wins < data.Wins) return -1;
-            else if (Wins == data.Wins) return 0;
+            if (Wins < other.Wins) return -1;
+            else if (Wins == other.Wins) return 0;
             else return 1;
         }
 
-        if (UnlockBy == data.UnlockBy)
+        if (UnlockBy == other.UnlockBy)
         {
             if (UnlockBy != Unlock.Currency) return 0;
             else
             {
-                if (CurrencyAmount < data.CurrencyAmount) return -1;
-                else if (CurrencyAmount == data.CurrencyAmount) return 0;
+                if (CurrencyAmount < other.CurrencyAmount) return -1;
+                else if (CurrencyAmount == other.CurrencyAmount) return 0;
                 else return 1;
             }
         }
         if (UnlockBy == Unlock.None)
             return -1;
-        if (data.UnlockBy == Unlock.None)
+        if (other.UnlockBy == Unlock.None)
             return 1;
         return 0;
     }
