@@ -77,9 +77,8 @@ namespace UnityEngine
             Vector3 scale = lossyScale;
             bool was = gameObject.activeInHierarchy;
 
-            if (_parent != null) _parent.children.Remove(this);
-            _parent = p;
-            if (p != null) p.children.Add(this);
+            Detach();
+            if (p != null) p.AttachChild(this);
 
             if (worldPositionStays)
             {
