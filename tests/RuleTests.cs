@@ -18,7 +18,8 @@ public class RuleTests
         using (Session s = new Session())
         {
             s.StartRace();
-            s.Do("press", "frames 70", "release", "touch Ground", "frames 300");
+            s.Flip(70);
+            s.Do("frames 300");
             s.Scene.Player.transform.position = new Vector3(0f, 0f, z);
             s.Do("frames 1", "touch Finish", "click RaceEndScreen " + button, "frames 30");
             Assert.Equal(paid, Session.Save.Currency);
@@ -130,7 +131,8 @@ public class RuleTests
         using (Session s = new Session())
         {
             s.StartRace();
-            s.Do("press", "frames 130", "release", "touch Ground", "frames 300", "touch Finish");
+            s.Flip(130);
+            s.Do("frames 300", "touch Finish");
             s.Do("click RaceEndScreen ButtonClaim", "frames 30");
             Assert.Equal(" 一局比赛翻转次数2", s.Label("Canvas/UnlockedPopUp/UnlockText"));
         }
