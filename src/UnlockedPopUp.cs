@@ -64,7 +64,7 @@ public class UnlockedPopUp : MenuController
 
             if (Item.ItemType == StoreItem.Type.Bike)
             {
-                // Skins and riders are placed the same way: scaled by 42 and set at (-2, 10, -100)
+                // Bikes and riders are placed the same way: scaled by 42 and set at (-2, 10, -100)
                 // under spawnPos.
                 spawned.transform.localScale = spawned.transform.localScale * 42;
                 spawned.transform.localPosition = new Vector3(-2, 10, -100);
